@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no fields or methods.
+/// </summary>
+public class FriendCharacter : MonoBehaviour {
+
+
+
+
+
+}
