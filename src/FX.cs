@@ -1,0 +1,13 @@
+public enum FX {
+	STEP,
+	JUMP,
+	FOOD,
+	CRASH,
+	HEAL,
+	COIN,
+	MAGNET,
+	AURA,
+	HIT,
+	POWER,
+	COUNTDOWN
+}

@@ -1,0 +1,7 @@
+public enum ItemType {
+	AbsoulteHealth,
+	PercentHealth,
+	GetMoney,
+	PowerUp,
+	Magnet
+}

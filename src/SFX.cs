@@ -1,0 +1,18 @@
+public enum SFX {
+	LOBBY,
+	RUN,
+	BUTTON,
+	CRASH,
+	FOOD,
+	JUMP,
+	MAGNET,
+	PAUSE,
+	POTION,
+	POWER,
+	KICK,
+	COIN,
+	HEAL,
+	COUNT,
+	GO,
+	UPGRADE
+}

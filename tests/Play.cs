@@ -1,0 +1,51 @@
+// Test helper: a fresh scene and game server for each test, driven by the example's typed commands.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Play : IDisposable {
+	static int port = 18000 + Environment.ProcessId % 2000;
+	public readonly GameServer server;
+	readonly StringWriter output = new StringWriter();
+	readonly TextWriter console = Console.Out;
+
+	public Play(bool cachedSession = false, bool serverUp = true) {
+		port++;
+		if(serverUp) {
+			server = new GameServer(port);
+			server.Start();
+		}
+		Environment.SetEnvironmentVariable("SERVER_URL", "http://127.0.0.1:" + port + "/");
+		string data = Path.Combine(AppContext.BaseDirectory, "facebook-cached.json");
+		File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "facebook.json")).Replace("\"cachedSession\": false", "\"cachedSession\": true"));
+		Environment.SetEnvironmentVariable("FB_DATA", cachedSession ? data : null);
+		Host.Reset();
+		PlayerPrefs.DeleteAll();
+		FB.Logout();
+		UIEvent_Login.guestLogin = false;
+		Console.SetOut(output);
+		Scene.Build();
+	}
+
+	public string Output { get { return output.ToString(); } }
+
+	public void Run(params string[] commands) {
+		foreach(string command in commands) Program.Run(command);
+	}
+
+	public static T Find<T>() where T : Component {
+		return Host.Objects.Select(g => g.GetComponent<T>()).LastOrDefault(c => c != null);
+	}
+
+	public static GameObject Named(string name) {
+		return Host.Objects.LastOrDefault(g => g.name == name);
+	}
+
+	public void Dispose() {
+		Console.SetOut(console);
+		if(server != null) server.Stop();
+	}
+}
