@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -36,12 +37,30 @@ public sealed class Play : IDisposable {
 		foreach(string command in commands) Program.Run(command);
 	}
 
+	public void Login() {
+		Run("wait 5", "click facebookButton", "wait 0.5");
+	}
+
+	// Runs frames until the condition holds (at most a few minutes of game time).
+	public void Until(Func<bool> condition) {
+		for(int i = 0; i < 20000 && !condition(); i++) Host.Frame();
+		Assert.True(condition());
+	}
+
+	public int Count(string text) {
+		return Output.Split(text).Length - 1;
+	}
+
 	public static T Find<T>() where T : Component {
 		return Host.Objects.Select(g => g.GetComponent<T>()).LastOrDefault(c => c != null);
 	}
 
 	public static GameObject Named(string name) {
 		return Host.Objects.LastOrDefault(g => g.name == name);
+	}
+
+	public static string Text(string name) {
+		return Named(name).GetComponent<UILabel>().text;
 	}
 
 	public void Dispose() {

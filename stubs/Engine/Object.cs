@@ -35,7 +35,7 @@ namespace UnityEngine {
 		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj, float t = 0f) {
-			if(!Gone(obj)) Host.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+			if(!Gone(obj)) Host.destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
 		}
 
 		// Copies a template or a live object with its children; references inside the copied tree
@@ -213,7 +213,7 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.Start(this, routine); }
 		public void StopAllCoroutines() { Host.routines.ForEach(r => { if(r.owner == this) r.done = true; }); }
-		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Pending { owner = this, method = methodName, due = Time.time + time }); }
+		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Pending { owner = this, method = methodName, due = Time.now + time }); }
 	}
 
 	public class Transform : Component {
