@@ -149,9 +149,9 @@ public static class Scene {
 		BoxCollider2D ground = Add<BoxCollider2D>(course.transform, "Ground", LayerMask.NameToLayer("Ground"));
 		ground.transform.localPosition = new Vector3(2480, -10, 0);
 		ground.size = new Vector2(5000, 8);
-		foreach(int x in new[] { 60, 420, 900, 1500, 2200 }) {
+		foreach(int x in new[] { 60, 420, 700, 900, 1500, 2200 }) {
 			BoxCollider2D box = Add<BoxCollider2D>(course.transform, "Obstacle", LayerMask.NameToLayer("Collision"));
-			box.transform.localPosition = new Vector3(x, -6, 0);
+			box.transform.localPosition = new Vector3(x, x == 700 ? 0 : -6, 0);
 			box.center = new Vector2(0, 1);
 			box.size = new Vector2(1, 2);
 			box.isTrigger = true;
