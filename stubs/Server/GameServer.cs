@@ -38,8 +38,12 @@ public class GameServer {
 			while(listener.IsListening) {
 				HttpListenerContext context;
 				try { context = listener.GetContext(); } catch(Exception) { return; }
-				byte[] body;
-				lock(accounts) body = Answer(context.Request);
+				byte[] body = new byte[0];
+				try {
+					lock(accounts) body = Answer(context.Request);
+				} catch(Exception e) {
+					Console.WriteLine("refused: " + e.Message);
+				}
 				context.Response.OutputStream.Write(body, 0, body.Length);
 				context.Response.Close();
 			}
