@@ -13,7 +13,7 @@ public class InviteTests {
 			Assert.Equal("invite friend : 0 / 40", invite.inviteFriendCount[0].text);
 			Assert.Equal(12, Host.Objects.Count(g => g.GetComponent<UIEvent_FriendItem>() != null));
 			Assert.Equal(1f, invite.commonProperty.rankingBoard.GetComponent<UIPanel>().alpha, 1);
-			Assert.False(Play.Named("characterModel[0]").activeSelf);
+			Assert.False(Play.ModelShown());
 			for(int i = 0; i < 10; i++) play.Run("click inviteButton", "wait 0.1");
 			Assert.Contains("app request to 2003: ", play.Output);
 			Assert.Equal(10, CharacterManager.GetAccountInfo().inviteFreinds.Count);
@@ -31,7 +31,7 @@ public class InviteTests {
 			play.Run("click closeButton", "click inviteButton", "wait 1");
 			Assert.Equal(new[] { "Dan", "Eve" }, Host.Objects.Select(g => g.GetComponent<UIEvent_FriendItem>()).Where(f => f != null).Select(f => f.name));
 			play.Run("click closeButton", "wait 0.1");
-			Assert.True(Play.Named("characterModel[0]").activeSelf);
+			Assert.True(Play.ModelShown());
 		}
 	}
 }

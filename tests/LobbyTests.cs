@@ -54,9 +54,9 @@ public class LobbyTests {
 		using(Play play = new Play()) {
 			play.Login();
 			play.Run("wait 3");
-			Animation model = Play.Named("characterModel[0]").GetComponent<Animation>();
+			Animation model = Host.Objects.First(g => g.name.StartsWith("characterModel") && g.activeSelf).GetComponent<Animation>();
 			Assert.True(model.played.Count >= 2);
-			Assert.All(model.played, clip => Assert.EndsWith(" characterModel[0]", clip));
+			Assert.All(model.played, clip => Assert.EndsWith(" " + model.name, clip));
 		}
 	}
 
@@ -65,7 +65,7 @@ public class LobbyTests {
 		using(Play play = new Play()) {
 			play.Login();
 			play.Run("click settingButton", "wait 0.1");
-			Assert.False(Play.Named("characterModel[0]").activeSelf);
+			Assert.False(Play.ModelShown());
 			GameObject soundMute = Play.Find<UIEvent_PopupSetting>().muteSpriteForSound.gameObject;
 			bool shown = soundMute.activeSelf;
 			play.Run("click soundButton", "click fxButton");
@@ -74,7 +74,7 @@ public class LobbyTests {
 			Assert.False(FXManager.GetState());
 			Assert.NotEqual(shown, soundMute.activeSelf);
 			play.Run("click closeButton", "wait 0.1");
-			Assert.True(Play.Named("characterModel[0]").activeSelf);
+			Assert.True(Play.ModelShown());
 			play.Run("click settingButton", "click logoutButton", "wait 0.1");
 			Assert.False(FB.IsLoggedIn);
 			Assert.Single(Host.Objects, g => g.GetComponent<UIEvent_Login>() != null);

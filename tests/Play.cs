@@ -59,6 +59,10 @@ public sealed class Play : IDisposable {
 		return Host.Objects.LastOrDefault(g => g.name == name);
 	}
 
+	public static bool ModelShown() {
+		return Host.Objects.Any(g => g.name.StartsWith("characterModel") && g.activeSelf);
+	}
+
 	public static string Text(string name) {
 		return Named(name).GetComponent<UILabel>().text;
 	}

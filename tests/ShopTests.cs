@@ -23,7 +23,7 @@ public class ShopTests {
 			Assert.NotNull(Play.Find<UIEvent_PopupBuy>());
 			play.Run("click noButton", "click closeButton", "wait 0.1");
 			Assert.Null(Play.Find<UIEvent_Shop_Coin>());
-			Assert.True(Play.Named("characterModel[0]").activeSelf);
+			Assert.True(Play.ModelShown());
 		}
 	}
 
