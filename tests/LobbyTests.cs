@@ -68,7 +68,10 @@ public class LobbyTests {
 			Assert.False(Play.ModelShown());
 			GameObject soundMute = Play.Find<UIEvent_PopupSetting>().muteSpriteForSound.gameObject;
 			bool shown = soundMute.activeSelf;
-			play.Run("click soundButton", "click fxButton");
+			play.Run("click soundButton");
+			int sounds = play.Count("sound: ");
+			play.Run("click fxButton");
+			Assert.Equal(sounds, play.Count("sound: "));
 			Assert.Equal(1, PlayerPrefs.GetInt("sound"));
 			Assert.Equal(1, PlayerPrefs.GetInt("Fx"));
 			Assert.False(FXManager.GetState());

@@ -88,7 +88,6 @@ public class RunTests {
 			run.damageDecraseRatio = 0.3f;
 			play.Until(() => run.transform.position.x > 57);
 			float hp = run.curHP;
-			Vector3 rig = GameObject.FindWithTag("MainCamera").transform.parent.position;
 			play.Until(() => run.isBlinkMode);
 			Assert.InRange(hp - run.curHP, 14f, 14.3f);
 			Assert.Equal(10f, run.movementBehavior.maxSpeed, 1);
