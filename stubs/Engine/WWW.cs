@@ -17,7 +17,7 @@ namespace UnityEngine {
 	public class WWW : YieldInstruction {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		// Headers that the engine's client does not let a script set.
-		static readonly string[] refused = { "Host", "Content-Length", "Content-type", "method" };
+		static readonly string[] refused = { "Host", "Content-Length" };
 		public byte[] bytes = new byte[0];
 		public string error;
 		public bool isDone = true;
@@ -39,12 +39,11 @@ namespace UnityEngine {
 				if(url.StartsWith("file://")) { bytes = File.ReadAllBytes(new Uri(url).LocalPath); return; }
 				HttpRequestMessage request = new HttpRequestMessage(body == null ? HttpMethod.Get : HttpMethod.Post, url) { Content = body };
 				if(headers != null) foreach(KeyValuePair<string, string> h in headers) {
-					if(Array.Exists(refused, r => r.Equals(h.Key, StringComparison.OrdinalIgnoreCase))) {
-						if(h.Key.Equals("Content-type", StringComparison.OrdinalIgnoreCase) && body is ByteArrayContent)
-							body.Headers.TryAddWithoutValidation("Content-Type", h.Value);
-						continue;
-					}
-					request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					// A multipart body keeps its own content type, which carries the boundary.
+					if(h.Key.Equals("Content-type", StringComparison.OrdinalIgnoreCase)) {
+						if(body is ByteArrayContent) body.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					} else if(!Array.Exists(refused, r => r.Equals(h.Key, StringComparison.OrdinalIgnoreCase)))
+						request.Headers.TryAddWithoutValidation(h.Key, h.Value);
 				}
 				HttpResponseMessage response = client.Send(request);
 				bytes = response.Content.ReadAsByteArrayAsync().Result;
