@@ -171,13 +171,13 @@ namespace UnityEngine {
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag) {
-			return Host.objects.LastOrDefault(g => g.tag == tag && g.Live && g.activeInHierarchy);
+			return Host.Active.LastOrDefault(g => g.tag == tag);
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject Find(string name) {
-			return Host.objects.LastOrDefault(g => g.name == name && g.Live && g.activeInHierarchy);
+			return Host.Active.LastOrDefault(g => g.name == name);
 		}
 	}
 

@@ -53,7 +53,7 @@ namespace UnityEngine {
 		static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
 		static List<BoxCollider2D> Colliders() {
-			return Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(c => c.enabled && !c.destroyed).ToList();
+			return Host.Active.SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(c => c.enabled && !c.destroyed).ToList();
 		}
 
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) {
@@ -86,7 +86,7 @@ namespace UnityEngine {
 			List<BoxCollider2D> all = Colliders();
 			HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 			List<(BoxCollider2D, BoxCollider2D)> messages = new List<(BoxCollider2D, BoxCollider2D)>();
-			foreach(Rigidbody2D body in Host.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList()) {
+			foreach(Rigidbody2D body in Host.Active.Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList()) {
 				if(!body.isKinematic) body.velocity.y -= 9.81f * body.gravityScale * Host.FixedStep;
 				BoxCollider2D own = body.GetComponent<BoxCollider2D>();
 				float bottom = 0f;
