@@ -18,7 +18,7 @@ public static class Program {
 		case "tap": Host.Tap(); break;
 		case "key": if(words.Length > 1 && words[1] == "escape") Host.Escape(); break;
 		case "click":
-			GameObject target = Host.Objects.LastOrDefault(g => g.name == words[1] && g.activeInHierarchy);
+			GameObject target = GameObject.Find(words[1]);
 			if(target == null) Console.WriteLine("nothing named " + words[1]);
 			else Host.Click(target);
 			break;
