@@ -6,8 +6,7 @@ public class Destroy : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Destroy(this, ...) removes only this component after the delay, not the GameObject.
-		Destroy(this, _destroyTime);
+		Destroy(gameObject, _destroyTime);
 	}
 	
 	// Update is called once per frame

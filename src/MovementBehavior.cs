@@ -176,9 +176,10 @@ public class MovementBehavior : MonoBehaviour {
 
 			this.control.isPowerUpMode = true;
 
-			// Stops every coroutine on this behaviour, so two scale changes never overlap. This
-			// also ends the step-puff loop started in Start.
+			// Stops every coroutine on this behaviour, so two scale changes never overlap. The
+			// step-puff loop started in Start is started again.
 			this.StopAllCoroutines();
+			StartCoroutine(this.RunPuffEffect());
 
 			StartCoroutine(this.ChangeCharacterScale(true));
 
@@ -189,6 +190,7 @@ public class MovementBehavior : MonoBehaviour {
 			this.control.isPowerUpMode = false;
 
 			this.StopAllCoroutines();
+			StartCoroutine(this.RunPuffEffect());
 
 			StartCoroutine(this.ChangeCharacterScale(false));
 			this.removePowerFX();

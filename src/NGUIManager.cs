@@ -20,7 +20,8 @@ public class NGUIManager : MonoBehaviour {
     }
 
     void OnDestroy() {
-        Instance = null;
+        if(Instance == this)
+            Instance = null;
     }
 
     public static void CreateWindowUI(GameObject uiObject) {

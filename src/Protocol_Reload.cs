@@ -98,8 +98,8 @@ public class Protocol_Reload : MonoBehaviour {
 
         // The JSON is re-encoded to UTF-8 before sending. This way non-ASCII text such as friend
         // names reaches the server as UTF-8.
-        byte[] tmpdefaultBytes = System.Text.Encoding.Default.GetBytes(requestJson);
-        byte[] tmputf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.UTF8, tmpdefaultBytes);
+        byte[] tmpdefaultBytes = System.Text.Encoding.UTF8.GetBytes(requestJson);
+        byte[] tmputf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.UTF8, System.Text.Encoding.UTF8, tmpdefaultBytes);
         requestJson = System.Text.Encoding.UTF8.GetString(tmputf8Bytes);
 		
 		www = new WWW(ApplicationManager.ServerURL + "_ah/spi/com.galdano.anirun.endpoint.AccountInfoEndpoint." + url, System.Text.Encoding.UTF8.GetBytes(requestJson), hash);

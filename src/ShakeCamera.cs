@@ -14,8 +14,8 @@ public class ShakeCamera : MonoBehaviour
 	}
  
 	/// <summary>
-	/// The x and y offsets replace the camera position rather than adding to it, so the shake is
-	/// centred on the origin. Only z is kept, and the start position is restored at the end.
+	/// The x and y offsets are added to the start position, so the shake is centred on it. The
+	/// start position is restored at the end.
 	/// </summary>
 	private IEnumerator Shake() 
 	{
@@ -34,7 +34,7 @@ public class ShakeCamera : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
  
-            transform.position = new Vector3(x, y, originalCamPos.z);
+            transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
               		
             yield return null;
         }

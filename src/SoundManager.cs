@@ -52,8 +52,9 @@ public class SoundManager : MonoBehaviour {
     }
 
 
-    void Destroy() {
-        Instance = null;
+    void OnDestroy() {
+        if(Instance == this)
+            Instance = null;
     }
 
     public AudioClip LoadAudioSource(SFX name) {

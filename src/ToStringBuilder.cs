@@ -31,10 +31,11 @@ public class ToStringBuilder {
      */ 
     public ToStringBuilder Append(string property, object value) {
         string DOUBLE_QUOTATION_MARK = "\"";
+        string text = Convert.ToString(value).Replace("\\", "\\\\").Replace(DOUBLE_QUOTATION_MARK, "\\" + DOUBLE_QUOTATION_MARK);
         if (stringBuilder.Length < 1) {
-            stringBuilder.Append(DOUBLE_QUOTATION_MARK + property + DOUBLE_QUOTATION_MARK + " : " + DOUBLE_QUOTATION_MARK + value + DOUBLE_QUOTATION_MARK);
+            stringBuilder.Append(DOUBLE_QUOTATION_MARK + property + DOUBLE_QUOTATION_MARK + " : " + DOUBLE_QUOTATION_MARK + text + DOUBLE_QUOTATION_MARK);
         } else {
-            stringBuilder.Append(", " +DOUBLE_QUOTATION_MARK + property + DOUBLE_QUOTATION_MARK + " : " + DOUBLE_QUOTATION_MARK + value + DOUBLE_QUOTATION_MARK);
+            stringBuilder.Append(", " +DOUBLE_QUOTATION_MARK + property + DOUBLE_QUOTATION_MARK + " : " + DOUBLE_QUOTATION_MARK + text + DOUBLE_QUOTATION_MARK);
         }
 
         return this;

@@ -42,9 +42,8 @@ public class UIEvent_FriendItem : MonoBehaviour {
 
     void OnEnable()
     {
-        // Restarts the picture download when re-enabled, but only while no texture component is
-        // assigned.
-        if (url != null && texture == null)
+        // Restarts the picture download when re-enabled, but only while no picture has arrived.
+        if (url != null && texture.mainTexture == null)
         {
             StartCoroutine(Down());
         }
@@ -55,8 +54,8 @@ public class UIEvent_FriendItem : MonoBehaviour {
 			SoundManager.PlaySound(SFX.BUTTON);
 			
             // Re-encodes the name to UTF-8 before it is sent as the invited friend's name.
-            byte[] defaultBytes = Encoding.Default.GetBytes(name);
-            byte[] utf8Bytes = Encoding.Convert(Encoding.Default, Encoding.UTF8, defaultBytes);
+            byte[] defaultBytes = Encoding.UTF8.GetBytes(name);
+            byte[] utf8Bytes = Encoding.Convert(Encoding.UTF8, Encoding.UTF8, defaultBytes);
             name = Encoding.UTF8.GetString(utf8Bytes);
 			
 			FaceBookManager.getInstance().CallAppRequestAsDirectRequest(id, delegate(FBResult CallFBFeedCallBack) {
@@ -105,9 +104,10 @@ public class UIEvent_FriendItem : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		
-		if( www.texture != null )
+		Texture2D downloaded = www.texture;
+		if( downloaded != null )
 		{
-			texture.mainTexture = www.texture;
+			texture.mainTexture = downloaded;
 		}
 	}
 }

@@ -43,12 +43,13 @@ public class UIEvent_RankItem : MonoBehaviour {
 		
 		yield return www;
 		
-		if (www.size == 0 || www.texture == null)
+		Texture2D downloaded = www.texture;
+		if (www.size == 0 || downloaded == null)
 		{
 			yield break;
 		}
 		
-		picture.mainTexture = www.texture;
+		picture.mainTexture = downloaded;
 	}
 	
 	/// <summary>

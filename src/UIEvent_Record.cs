@@ -57,6 +57,7 @@ public class UIEvent_Record : MonoBehaviour {
 		
 		// Guests wire the buttons at once. Logged-in players get them only after the server
 		// accepts the result, so on failure the buttons stay inert.
+		this.lastRecord = distance;
 		if (UIEvent_Login.guestLogin) {
 		
 			tapRight.gameObject.SetActive(false);
@@ -66,7 +67,6 @@ public class UIEvent_Record : MonoBehaviour {
 			SetDelegate();
 
 		} else {
-			this.lastRecord = distance;
 			gameObject.AddComponent<Protocol_RecordResult>().RecordResult (( callback ) => {
 			
 				if (callback == true) {

@@ -139,6 +139,18 @@ public class RunTests {
 	}
 
 	[Fact]
+	public void TimedObjectIsRemovedWholeAfterItsDelay() {
+		using(Play play = new Play()) {
+			GameObject effect = new GameObject("effect");
+			effect.AddComponent<Destroy>()._destroyTime = 0.5f;
+			play.Run("wait 0.4");
+			Assert.False(effect == null);
+			play.Run("wait 0.2");
+			Assert.True(effect == null);
+		}
+	}
+
+	[Fact]
 	public void HpAtZeroStopsTheRunAndShowsTheRecord() {
 		using(Play play = new Play()) {
 			CharacterControl run = GuestRun(play);
