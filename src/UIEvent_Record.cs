@@ -55,9 +55,9 @@ public class UIEvent_Record : MonoBehaviour {
 			expLabel[i].text = string.Format("{0:#,##0}" , exp);
 		}
 		
+		this.lastRecord = distance;
 		// Guests wire the buttons at once. Logged-in players get them only after the server
 		// accepts the result, so on failure the buttons stay inert.
-		this.lastRecord = distance;
 		if (UIEvent_Login.guestLogin) {
 		
 			tapRight.gameObject.SetActive(false);
