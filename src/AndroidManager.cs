@@ -44,7 +44,8 @@ public class AndroidManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     private void ResponseConsumeItem(string purchaseStr)

@@ -43,7 +43,8 @@ public class ApplicationManager : MonoBehaviour {
     }
 
     void OnDestroy() {
-        Instance = null;
+        if(Instance == this)
+            Instance = null;
     }
 
     void Start() {

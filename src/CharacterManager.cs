@@ -22,7 +22,8 @@ public class CharacterManager : MonoBehaviour {
 
     void OnDestroy()
     {
-        Instance = null;
+        if(Instance == this)
+            Instance = null;
     }
 
     public static AccountInfo GetAccountInfo() {

@@ -28,7 +28,8 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		Instance = null;
+		if(Instance == this)
+			Instance = null;
 	}
 
 	public static void StartGame(int index) {

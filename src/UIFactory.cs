@@ -36,7 +36,8 @@ public class UIFactory : MonoBehaviour {
     }
 
     void OnDestroy() {
-        Instance = null;
+        if(Instance == this)
+            Instance = null;
     }
     
     public static UIEvent_Login CreateLoginUI() {
