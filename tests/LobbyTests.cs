@@ -54,7 +54,7 @@ public class LobbyTests {
 		using(Play play = new Play()) {
 			play.Login();
 			play.Run("wait 3");
-			Animation model = Host.Objects.First(g => g.name.StartsWith("characterModel") && g.activeSelf).GetComponent<Animation>();
+			Animation model = Play.Model().GetComponent<Animation>();
 			Assert.True(model.played.Count >= 2);
 			Assert.All(model.played, clip => Assert.EndsWith(" " + model.name, clip));
 		}

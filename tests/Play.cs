@@ -41,6 +41,13 @@ public sealed class Play : IDisposable {
 		Run("wait 5", "click facebookButton", "wait 0.5");
 	}
 
+	// Plays as a guest from the login screen into a run.
+	public CharacterControl GuestRun(bool tutorialSeen = true) {
+		if(tutorialSeen) PlayerPrefs.SetInt("tutorial", 1);
+		Run("wait 5", "click guestButton", "click yesButton");
+		return Find<CharacterControl>();
+	}
+
 	// Runs frames until the condition holds (at most a few minutes of game time).
 	public void Until(Func<bool> condition) {
 		for(int i = 0; i < 20000 && !condition(); i++) Host.Frame();
@@ -59,8 +66,13 @@ public sealed class Play : IDisposable {
 		return Host.Objects.LastOrDefault(g => g.name == name);
 	}
 
+	// The character model shown in the lobby, or null while a window hides it.
+	public static GameObject Model() {
+		return Host.Objects.FirstOrDefault(g => g.name.StartsWith("characterModel") && g.activeSelf);
+	}
+
 	public static bool ModelShown() {
-		return Host.Objects.Any(g => g.name.StartsWith("characterModel") && g.activeSelf);
+		return Model() != null;
 	}
 
 	public static string Text(string name) {

@@ -53,8 +53,7 @@ public class RecordTests {
 	[Fact]
 	public void GuestRecordSendsNothingAndClosesToLogin() {
 		using(Play play = new Play()) {
-			PlayerPrefs.SetInt("tutorial", 1);
-			play.Run("wait 5", "click guestButton", "click yesButton");
+			play.GuestRun();
 			RunToRecord(play, 10);
 			Assert.Null(Play.Find<UIEvent_Review>());
 			play.Run("click closeButton", "wait 0.5");

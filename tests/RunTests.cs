@@ -3,16 +3,10 @@ using Xunit;
 
 public class RunTests {
 
-	static CharacterControl GuestRun(Play play, bool tutorialSeen = true) {
-		if(tutorialSeen) PlayerPrefs.SetInt("tutorial", 1);
-		play.Run("wait 5", "click guestButton", "click yesButton");
-		return Play.Find<CharacterControl>();
-	}
-
 	[Fact]
 	public void EachCharacterGetsTableStatsAndBonusWithHudCountdownAndTutorialOnce() {
 		using(Play play = new Play()) {
-			CharacterControl run = GuestRun(play, tutorialSeen: false);
+			CharacterControl run = play.GuestRun(tutorialSeen: false);
 			play.Run("wait 0.1");
 			Assert.Equal("99 / 100", Play.Text("hpLabel[0]"));
 			Assert.Equal("0 Gold", Play.Text("goldLabel[0]"));
@@ -39,7 +33,7 @@ public class RunTests {
 	[Fact]
 	public void HpDrainsAndTapJumpsThenDoubleJumpsOnce() {
 		using(Play play = new Play()) {
-			CharacterControl run = GuestRun(play);
+			CharacterControl run = play.GuestRun();
 			play.Run("wait 2");
 			Assert.InRange(run.curHP, 97.2f, 97.6f);
 			play.Until(() => run.transform.position.y <= -5.99f);
@@ -56,7 +50,7 @@ public class RunTests {
 	[Fact]
 	public void ItemsHealPayPowerUpAndMagnetize() {
 		using(Play play = new Play()) {
-			CharacterControl run = GuestRun(play);
+			CharacterControl run = play.GuestRun();
 			play.Until(() => run.transform.position.x > 85);
 			run.curHP = 50;
 			play.Until(() => run.transform.position.x > 95);
@@ -84,7 +78,7 @@ public class RunTests {
 	[Fact]
 	public void ObstacleHitsOnceWithShieldBlinkSlowdownShakeAndWarning() {
 		using(Play play = new Play()) {
-			CharacterControl run = GuestRun(play);
+			CharacterControl run = play.GuestRun();
 			run.damageDecraseRatio = 0.3f;
 			play.Until(() => run.transform.position.x > 57);
 			float hp = run.curHP;
@@ -104,7 +98,7 @@ public class RunTests {
 	[Fact]
 	public void SuperModeMagnetizesSpeedsUpAndKicksObstacles() {
 		using(Play play = new Play()) {
-			CharacterControl run = GuestRun(play);
+			CharacterControl run = play.GuestRun();
 			play.Run("wait 1");
 			run.movementBehavior.ChangeSuperMode(true);
 			Assert.True(run.isMagneticMode);
@@ -122,7 +116,7 @@ public class RunTests {
 	[Fact]
 	public void PauseAndBackgroundStopTheRunUntilResume() {
 		using(Play play = new Play()) {
-			CharacterControl run = GuestRun(play);
+			CharacterControl run = play.GuestRun();
 			play.Run("wait 1", "click pauseButton", "wait 0.1");
 			Vector3 position = run.transform.position;
 			float hp = run.curHP;
@@ -153,7 +147,7 @@ public class RunTests {
 	[Fact]
 	public void HpAtZeroStopsTheRunAndShowsTheRecord() {
 		using(Play play = new Play()) {
-			CharacterControl run = GuestRun(play);
+			CharacterControl run = play.GuestRun();
 			play.Run("wait 3");
 			run.curHP = 0.1f;
 			play.Run("wait 2.5");
