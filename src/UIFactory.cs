@@ -100,10 +100,10 @@ public class UIFactory : MonoBehaviour {
         return target;
     }
 
-    public static UIEvent_Run CreateRunUI(int selectIndex, CharacterControl characterTransform) {
+    public static UIEvent_Run CreateRunUI(int selectIndex, CharacterControl characterControl) {
 
         UIEvent_Run target = Instantiate(Instance.runUI) as UIEvent_Run;
-        target.SetCharacterIndex(selectIndex, characterTransform);
+        target.SetCharacterIndex(selectIndex, characterControl);
         return target;
     }
 
