@@ -33,7 +33,7 @@ public class UIEvent_Loading : MonoBehaviour {
         else
         {
             Debug.Log("sdfsdf");
-            StartCoroutine(StartLoop2());
+            StartCoroutine(StartLoopUntilDestroyLoading());
         }
     }
 	
@@ -45,7 +45,7 @@ public class UIEvent_Loading : MonoBehaviour {
 		
 	}
 	
-	IEnumerator StartLoop2 () {
+	IEnumerator StartLoopUntilDestroyLoading () {
 		
         int curValue = 0;
 		uiSlider.value = 0;
