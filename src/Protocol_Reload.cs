@@ -96,12 +96,7 @@ public class Protocol_Reload : MonoBehaviour {
 		
         Debug.Log(ApplicationManager.ServerURL + "_ah/spi/com.galdano.anirun.endpoint.AccountInfoEndpoint." + url);
 
-        // The JSON is re-encoded to UTF-8 before sending. This way non-ASCII text such as friend
-        // names reaches the server as UTF-8.
-        byte[] tmpdefaultBytes = System.Text.Encoding.UTF8.GetBytes(requestJson);
-        byte[] tmputf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.UTF8, System.Text.Encoding.UTF8, tmpdefaultBytes);
-        requestJson = System.Text.Encoding.UTF8.GetString(tmputf8Bytes);
-		
+        // The JSON is sent as UTF-8, so non-ASCII text such as friend names reaches the server.
 		www = new WWW(ApplicationManager.ServerURL + "_ah/spi/com.galdano.anirun.endpoint.AccountInfoEndpoint." + url, System.Text.Encoding.UTF8.GetBytes(requestJson), hash);
 		
 		yield return www;

@@ -53,11 +53,6 @@ public class UIEvent_FriendItem : MonoBehaviour {
         inviteButton.SetValueChangedDelegate(delegate(System.Object obj) {
 			SoundManager.PlaySound(SFX.BUTTON);
 			
-            // Re-encodes the name to UTF-8 before it is sent as the invited friend's name.
-            byte[] defaultBytes = Encoding.UTF8.GetBytes(name);
-            byte[] utf8Bytes = Encoding.Convert(Encoding.UTF8, Encoding.UTF8, defaultBytes);
-            name = Encoding.UTF8.GetString(utf8Bytes);
-			
 			FaceBookManager.getInstance().CallAppRequestAsDirectRequest(id, delegate(FBResult CallFBFeedCallBack) {
 
                 if (!string.IsNullOrEmpty(CallFBFeedCallBack.Error))
