@@ -53,22 +53,22 @@ public class UIEvent_FriendItem : MonoBehaviour {
         inviteButton.SetValueChangedDelegate(delegate(System.Object obj) {
 			SoundManager.PlaySound(SFX.BUTTON);
 			
-			FaceBookManager.getInstance().CallAppRequestAsDirectRequest(id, delegate(FBResult CallFBFeedCallBack) {
+			FaceBookManager.getInstance().CallAppRequestAsDirectRequest(id, delegate(FBResult CallAppRequestCallBack) {
 
-                if (!string.IsNullOrEmpty(CallFBFeedCallBack.Error))
+                if (!string.IsNullOrEmpty(CallAppRequestCallBack.Error))
                 {
-                    Debug.Log("Error Response:\n" + CallFBFeedCallBack.Error);
+                    Debug.Log("Error Response:\n" + CallAppRequestCallBack.Error);
                 }
                 else
                 {
-                    Debug.Log(CallFBFeedCallBack.Text);
+                    Debug.Log(CallAppRequestCallBack.Text);
 
                     Response response = new Response();
 
-                    response = JsonReader.Deserialize<Response>(CallFBFeedCallBack.Text);
+                    response = JsonReader.Deserialize<Response>(CallAppRequestCallBack.Text);
                     // Treats a cancelled dialog, or any reply text containing "error", as a failed
                     // invite.
-                    if (response.cancelled || CallFBFeedCallBack.Text.Contains("error"))
+                    if (response.cancelled || CallAppRequestCallBack.Text.Contains("error"))
                     {
                         Debug.Log("Failed");
                     }
