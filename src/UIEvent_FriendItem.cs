@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Facebook;
 using System;
-using System.Text;
 using Pathfinding.Serialization.JsonFx;
 
 /// <summary>
