@@ -329,7 +329,7 @@ public class MovementBehavior : MonoBehaviour {
 
 	void Update() {
 
-		grounded = (bool)Physics2D.Linecast(this.transform.position, groundCheck.position, 1 << LayerMask.NameToLayer("Ground") | 1 << LayerMask.NameToLayer("Obstacle") | 1 << LayerMask.NameToLayer("Collision"));
+		grounded = Physics2D.Linecast(this.transform.position, groundCheck.position, 1 << LayerMask.NameToLayer("Ground") | 1 << LayerMask.NameToLayer("Obstacle") | 1 << LayerMask.NameToLayer("Collision"));
 
 		if(grounded) {
 

@@ -15,7 +15,7 @@ public class NGUIManager : MonoBehaviour {
 
     void Start() {
         UIRoot root = GetComponent<UIRoot>();
-        float W = ((float)Screen.width) * 720f / ((float)Screen.height);
+        float W = Screen.width * 720f / Screen.height;
         root.manualHeight = (int)(921600f / W);
     }
 

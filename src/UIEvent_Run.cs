@@ -210,7 +210,7 @@ public class UIEvent_Run : MonoBehaviour {
 		
 		// For example, 30 of 120 power gives 0.25. Power-up mode forces a full bar, and an empty
 		// bar hides its foreground.
-		powerSlider.value = (float)power / (float)maxPower;
+		powerSlider.value = (float)power / maxPower;
 		
 		if (characterControl.isPowerUpMode) {
 		
